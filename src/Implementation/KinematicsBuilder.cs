@@ -55,7 +55,7 @@ namespace BelneVel.KinematicsModel.Implementation
                     // The index string follows the position in the settings array, not the count
                     // of created entries, so gaps are kept, e.g. the third entry is ET3.
                     ret[cnt].krcExternalKinematicsIndex = string.Format("ET{0}", i + 1);
-                    ret[cnt].KinematicsType = (kins[i] == ExternalKinematikTypes.ERSYS) ? KinematicsTypes.SYS : KinematicsTypes.BT;
+                    ret[cnt].KinematicsType = (kins[i] == ExternalKinematikTypes.ERSYS) ? KinematicsTypes.RobRoot : KinematicsTypes.Base;
                     // The robot is marked external as soon as any external kinematics exists.
                     ret[0].SetExternal(true);
                     cnt++;
@@ -102,17 +102,17 @@ namespace BelneVel.KinematicsModel.Implementation
 
             // Links are added only while each axis is set, in chain order; the flange and pin
             // links are added only if the first axis exists.
-            if(axNames.TR_A1 != AxisNames.NONE)
+            if(axNames.TR_A1 != ExternalAxes.NONE)
             {
                 KinematicsLink kl = new KinematicsLink("TA1KR", kin, AxesBuilder.CreateAxis(axNames.TR_A1.ToString()));
                 kin.descendents.Add(kl);
 
-                if(axNames.TR_A2 != AxisNames.NONE)
+                if(axNames.TR_A2 != ExternalAxes.NONE)
                 {
                     kl = new KinematicsLink("TA2A1", kin, AxesBuilder.CreateAxis(axNames.TR_A2.ToString()));
                     kin.descendents.Add(kl);
 
-                    if(axNames.TR_A3 != AxisNames.NONE)
+                    if(axNames.TR_A3 != ExternalAxes.NONE)
                     {
                         kl = new KinematicsLink("TA3A2", kin, AxesBuilder.CreateAxis(axNames.TR_A3.ToString()));
                         kin.descendents.Add(kl);
