@@ -20,6 +20,14 @@ namespace BelneVel.KinematicsModel
         }
 
         /// <summary>
+        /// The model's axis of that name, null where there is none (resolves a KinematicsReference)
+        /// </summary>
+        public static Axis GetInstanceByName(string name)
+        {
+            return (Axis)KinematicsModel.Instance[typeof(Axis), name];
+        }
+
+        /// <summary>
         /// Master Drive of axis
         /// </summary>
         public Drive MasterDrive

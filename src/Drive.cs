@@ -23,6 +23,14 @@ namespace BelneVel.KinematicsModel
         }
 
         /// <summary>
+        /// The model's drive of that name, null where there is none (resolves a KinematicsReference)
+        /// </summary>
+        public static Drive GetInstanceByName(string name)
+        {
+            return (Drive)KinematicsModel.Instance[typeof(Drive), name];
+        }
+
+        /// <summary>
         /// Slave drives under Master drive
         /// </summary>
         public Drive[] Slaves

@@ -14,6 +14,14 @@ namespace BelneVel.KinematicsModel
             : base(name)
         { }
 
+        /// <summary>
+        /// The model's kinematics of that name, null where there is none (resolves a KinematicsReference)
+        /// </summary>
+        public static Kinematics GetInstanceByName(string name)
+        {
+            return (Kinematics)KinematicsModel.Instance[typeof(Kinematics), name];
+        }
+
         public CartesianPosition CartesianPosition
         {
             get

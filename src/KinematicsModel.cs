@@ -45,6 +45,7 @@ namespace BelneVel.KinematicsModel
         public void Refresh()
         {
             ModelBuilder.CreateModel();
+            Instance.SetValid(true);
         }
 
         /// <summary>

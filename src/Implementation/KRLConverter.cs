@@ -10,9 +10,8 @@ namespace BelneVel.KinematicsModel.Implementation
     {
         public static Frame ConvertToFrame(ADSValue value)
         {
-            // The reported parameter name is "name", even though the argument here is value.
             if (!value.IsStruct)
-                throw new ArgumentException("Invalid type", "name");
+                throw new ArgumentException("Invalid type", "value");
             StructValue frameValue = value as StructValue;
 
             Frame frame = new Frame();
@@ -48,7 +47,7 @@ namespace BelneVel.KinematicsModel.Implementation
         public static ET_AX ConvertToET_AX(ADSValue value)
         {
             if (!value.IsStruct)
-                throw new ArgumentException("Invalid type", "name");
+                throw new ArgumentException("Invalid type", "value");
             StructValue value_AX_Value = value as StructValue;
 
             ET_AX et_AX = new ET_AX();

@@ -44,6 +44,7 @@ namespace BelneVel.KinematicsModel.Implementation
             ret[0] = new Kinematics(KinematicsNames.ROBOT.ToString());
             ret[0].KinematicsType = KinematicsTypes.Robot;
             ret[0].SetExternal(false);
+            ret[0].SetValid(true);
 
             // die externen Kinematiken von 1 bis ??? (weniger also 7)
             int cnt = 1;
@@ -56,8 +57,8 @@ namespace BelneVel.KinematicsModel.Implementation
                     // of created entries, so gaps are kept, e.g. the third entry is ET3.
                     ret[cnt].krcExternalKinematicsIndex = string.Format("ET{0}", i + 1);
                     ret[cnt].KinematicsType = (kins[i] == ExternalKinematikTypes.ERSYS) ? KinematicsTypes.RobRoot : KinematicsTypes.Base;
-                    // The robot is marked external as soon as any external kinematics exists.
-                    ret[0].SetExternal(true);
+                    ret[cnt].SetExternal(true);
+                    ret[cnt].SetValid(true);
                     cnt++;
                 }
             }

@@ -55,5 +55,23 @@ namespace BelneVel.KinematicsModel.Tests
             Assert.Same(axes[7], Model[typeof(Axis), "E2"]);
             Assert.Null(Model[typeof(Drive), "E2"]);
         }
+
+        [Fact]
+        public void AReferenceByNameResolvesToTheModelsElementOfItsType()
+        {
+            Assert.Same(Model[typeof(Axis), "A1"], new KinematicsReference("A1", typeof(Axis)).Instance);
+            Assert.Same(Model[typeof(Drive), "DC8"], new KinematicsReference("DC8", typeof(Drive)).Instance);
+            Assert.Same(Model[typeof(Kinematics), "ERSYS"], new KinematicsReference("ERSYS", typeof(Kinematics)).Instance);
+            Assert.Null(new KinematicsReference("A1", typeof(Drive)).Instance);
+        }
+
+        [Fact]
+        public void TheModelIsValidAfterARefresh()
+        {
+            Model.Refresh();
+
+            Assert.True(Model.IsValid);
+            Assert.Equal(9, Model.Drives.Length);
+        }
     }
 }
