@@ -73,5 +73,91 @@ namespace BelneVel.KinematicsModel.Tests
             Assert.True(Model.IsValid);
             Assert.Equal(9, Model.Drives.Length);
         }
+
+        [Fact]
+        public void RefreshRebuildsTheModelAfterTheConfigurationChanged()
+        {
+            try
+            {
+                Controller.Write("$EX_AX_NUM", "1");
+                Controller.Write("$DSECHANNEL[8]", "0");
+                Controller.Write("$EX_KIN", "{ET2 #NONE}");
+                Model.Refresh();
+
+                Assert.Equal(new[] { "DC1", "DC2", "DC3", "DC4", "DC5", "DC6", "DC7", "DC8" }, Names(Model.Drives));
+                Assert.Equal(new[] { "A1", "A2", "A3", "A4", "A5", "A6", "E1" }, Names(Model.Axes));
+                Assert.Equal(new[] { "ERSYS", "ROBOT" }, Names(Model.Kinematics));
+            }
+            finally
+            {
+                Controller.Write("$EX_AX_NUM", "2");
+                Controller.Write("$DSECHANNEL[8]", "9");
+                Controller.Write("$EX_KIN", "{ET2 #EASYS}");
+                Model.Refresh();
+            }
+        }
+
+        [Fact]
+        public void OwnElementsJoinTheModelAndInvalidOnesAreRefused()
+        {
+            try
+            {
+                Kinematics cell = new Kinematics("CELL");
+                Model.AddElement(cell);
+                Model.AddElementRange(new Axis[] { new Axis("E6") });
+
+                Assert.Same(cell, Model[typeof(Kinematics), "CELL"]);
+                Assert.Equal("E6", Model.Axes[8].Name);
+                Assert.Throws<ArgumentNullException>(() => Model.AddElementRange(null));
+                Assert.Throws<ArgumentException>(() => Model.AddElement(new Axis(" ")));
+                Assert.Throws<ArgumentException>(() => Model.AddElement(new Axis("A1")));
+                Assert.Throws<ArgumentException>(() => Model.AddElementRange(new KinematicsBase[] { new Axis("E5"), new Drive("DC18", 18) }));
+                Assert.Null(Model[typeof(Axis), "DC18"]);
+            }
+            finally
+            {
+                Model.Refresh();
+            }
+        }
+
+        [Fact]
+        public void TypedCollectionsFindItemsByNameWhateverTheirCase()
+        {
+            Axis e1 = (Axis)Model[typeof(Axis), "E1"];
+            Kinematics robot = (Kinematics)Model[typeof(Kinematics), "ROBOT"];
+            KinematicsLink link = new KinematicsLink("TA1KR", robot, e1);
+
+            Assert.Same(e1, new AxisCollection(Model.Axes)["e1"]);
+            Assert.Null(new AxisCollection(Model.Axes)["E3"]);
+            Assert.Same(link, new KinematicsAssociationCollection(new KinematicsAssociation[] { link })["ta1kr"]);
+            Assert.Throws<ArgumentException>(() => Model[typeof(KinematicsBase), "A1"]);
+        }
+
+        class Element : KinematicsBase
+        {
+            public Element()
+                : base("Element")
+            {
+            }
+
+            public void Set(bool valid)
+            {
+                SetValid(valid);
+            }
+        }
+
+        [Fact]
+        public void ValidChangedFiresOnlyOnARealChange()
+        {
+            Element element = new Element();
+            int changes = 0;
+            element.ValidChanged += (sender, e) => changes++;
+
+            element.Set(true);
+            element.Set(true);
+            Assert.Equal(1, changes);
+            element.Set(false);
+            Assert.Equal(2, changes);
+        }
     }
 }
