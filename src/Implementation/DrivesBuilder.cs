@@ -93,8 +93,8 @@ namespace BelneVel.KinematicsModel.Implementation
                     // instance of master
                     Drive masterDrv = null;
                     // Finds the master among the drives created so far by its DC name; if none
-                    // matches, masterDrv stays null.
-                    for(int ii = 0; ii < ret.Length; ii++)
+                    // matches, masterDrv stays null and the slave is linked to no master.
+                    for(int ii = 0; ii < masterChannelCount + slaveChannelCount; ii++)
                     {
                         if(ret[ii].Name == string.Format("DC{0}", masters[i]))
                         {
@@ -125,7 +125,8 @@ namespace BelneVel.KinematicsModel.Implementation
         {
             string driveName = string.Format("DC{0}", dseChannel);
             Drive drive = CreateDrive(driveName);
-            LinkDrive(master, drive);
+            if(master != null)
+                LinkDrive(master, drive);
 
             return drive;
         }

@@ -195,9 +195,10 @@ namespace BelneVel.KinematicsModel.Implementation
                     // "A10" or "E" are rejected here.
                     if ((name.Length != 2) || (!name.StartsWith("A") && !name.StartsWith("E")))
                         throw new ArgumentOutOfRangeException("name", name, "Not in A1..A6, E1..E6");
-                    // A digit outside 1 to 6 is not rejected here; only the field index throws
-                    // later. A non-digit such as "Ax" throws FormatException.
+                    // A non-digit such as "Ax" throws FormatException.
                     int num = int.Parse(name[1].ToString()) - 1;
+                    if ((num < 0) || (num > 5))
+                        throw new ArgumentOutOfRangeException("name", name, "Not in A1..A6, E1..E6");
                     // E axes come after the six robot axes. For example, "A3" gives index 2 and
                     // "E2" gives 1 + 6 = 7.
                     if (name.StartsWith("E"))
@@ -332,6 +333,8 @@ namespace BelneVel.KinematicsModel.Implementation
                     if ((name.Length != 2) || (!name.StartsWith("I") && !name.StartsWith("E")))
                         throw new ArgumentOutOfRangeException("name", name, "Not in I1..I6, E1..E6");
                     int num = int.Parse(name[1].ToString()) - 1;
+                    if ((num < 0) || (num > 5))
+                        throw new ArgumentOutOfRangeException("name", name, "Not in I1..I6, E1..E6");
                     if (name.StartsWith("E"))
                         num += 6;
                     StructValue structValue = axisIncInfo.ADSValue as StructValue;
