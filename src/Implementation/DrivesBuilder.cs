@@ -151,9 +151,9 @@ namespace BelneVel.KinematicsModel.Implementation
         /// <returns></returns>
         internal static Drive CreateDrive(string name)
         {
-            DrivesNames axis = (DrivesNames)Enum.Parse(typeof(DrivesNames), name, false);
+            DrivesNames drive = (DrivesNames)Enum.Parse(typeof(DrivesNames), name, false);
 
-            return CreateDrive(axis);
+            return CreateDrive(drive);
         }
 
         /// <summary>

@@ -48,15 +48,15 @@ namespace BelneVel.KinematicsModel.Implementation
         {
             if (!value.IsStruct)
                 throw new ArgumentException("Invalid type", "value");
-            StructValue value_AX_Value = value as StructValue;
+            StructValue etAxValue = value as StructValue;
 
             ET_AX et_AX = new ET_AX();
-            for (int i = 0; i < value_AX_Value.Fields.Length; i++)
+            for (int i = 0; i < etAxValue.Fields.Length; i++)
             {
                 // Every field is parsed before the name check, so a field with an unknown enum
                 // text throws even when its name is not one of TR_A1..TR_A3.
-                ExternalAxes axis = (ExternalAxes)Enum.Parse(typeof(ExternalAxes), value_AX_Value.Fields[i].Value.Value.ToString().TrimStart('#'), false);
-                string key = value_AX_Value.Fields[i].Name;
+                ExternalAxes axis = (ExternalAxes)Enum.Parse(typeof(ExternalAxes), etAxValue.Fields[i].Value.Value.ToString().TrimStart('#'), false);
+                string key = etAxValue.Fields[i].Name;
                 switch (key)
                 {
                     case "TR_A1":
