@@ -373,7 +373,7 @@ namespace BelneVel.KinematicsModel.Implementation
                 {
                     StructValue structValue = axisIncInfo.ADSValue as StructValue;
 
-                    E6Increment axis = new E6Increment();
+                    E6Increment increments = new E6Increment();
                     for (int i = 0; i < structValue.Fields.Length; i++)
                     {
                         StructField field = (structValue.Fields[i] as StructField);
@@ -381,44 +381,44 @@ namespace BelneVel.KinematicsModel.Implementation
                         switch (key)
                         {
                             case "I1":
-                                axis.I1 = (int)field.Value.Value;
+                                increments.I1 = (int)field.Value.Value;
                                 break;
                             case "I2":
-                                axis.I2 = (int)field.Value.Value;
+                                increments.I2 = (int)field.Value.Value;
                                 break;
                             case "I3":
-                                axis.I3 = (int)field.Value.Value;
+                                increments.I3 = (int)field.Value.Value;
                                 break;
                             case "I4":
-                                axis.I4 = (int)field.Value.Value;
+                                increments.I4 = (int)field.Value.Value;
                                 break;
                             case "I5":
-                                axis.I5 = (int)field.Value.Value;
+                                increments.I5 = (int)field.Value.Value;
                                 break;
                             case "I6":
-                                axis.I6 = (int)field.Value.Value;
+                                increments.I6 = (int)field.Value.Value;
                                 break;
                             case "E1":
-                                axis.E1 = (int)field.Value.Value;
+                                increments.E1 = (int)field.Value.Value;
                                 break;
                             case "E2":
-                                axis.E2 = (int)field.Value.Value;
+                                increments.E2 = (int)field.Value.Value;
                                 break;
                             case "E3":
-                                axis.E3 = (int)field.Value.Value;
+                                increments.E3 = (int)field.Value.Value;
                                 break;
                             case "E4":
-                                axis.E4 = (int)field.Value.Value;
+                                increments.E4 = (int)field.Value.Value;
                                 break;
                             case "E5":
-                                axis.E5 = (int)field.Value.Value;
+                                increments.E5 = (int)field.Value.Value;
                                 break;
                             case "E6":
-                                axis.E6 = (int)field.Value.Value;
+                                increments.E6 = (int)field.Value.Value;
                                 break;
                         }
                     }
-                    return axis;
+                    return increments;
                 }
             }
         }
