@@ -97,7 +97,7 @@ namespace BelneVel.KinematicsModel.Implementation
                     E6Pos pos = new E6Pos(false);
                     for (int i = 0; i < structValue.Fields.Length; i++)
                     {
-                        StructField field = (structValue.Fields[i] as StructField);
+                        StructField field = structValue.Fields[i];
                         string key = field.Name;
                         switch (key)
                         {
@@ -242,7 +242,7 @@ namespace BelneVel.KinematicsModel.Implementation
                     E6Axis axis = new E6Axis();
                     for (int i = 0; i < structValue.Fields.Length; i++)
                     {
-                        StructField field = (structValue.Fields[i] as StructField);
+                        StructField field = structValue.Fields[i];
                         string key = field.Name;
                         switch (key)
                         {
@@ -376,7 +376,7 @@ namespace BelneVel.KinematicsModel.Implementation
                     E6Increment increments = new E6Increment();
                     for (int i = 0; i < structValue.Fields.Length; i++)
                     {
-                        StructField field = (structValue.Fields[i] as StructField);
+                        StructField field = structValue.Fields[i];
                         string key = field.Name;
                         switch (key)
                         {
@@ -484,7 +484,7 @@ namespace BelneVel.KinematicsModel.Implementation
                     int[] axisInc = new int[structValue.Fields.Length];
                     for (int i = 0; i < structValue.Fields.Length; i++)
                     {
-                        StructField field = (structValue.Fields[i] as StructField);
+                        StructField field = structValue.Fields[i];
                         axisInc[i] = (int)field.Value.Value;
                     }
                     return axisInc;
